@@ -1,0 +1,14 @@
+using System.Collections;
+using UnityEngine;
+
+namespace game
+{
+	public static class CommonIncludes
+	{
+		public static IEnumerator DoAfterSeconds(float seconds, System.Action action)
+		{
+			yield return new WaitForSeconds(seconds);
+			action();
+		}
+	}
+}
