@@ -44,7 +44,7 @@ namespace UnityEngine
 			}
 			foreach (Routine routine in routines.ToList())
 			{
-				if (routines.Contains(routine) && routine.frame < Time.frameCount && Time.time >= routine.wake)
+				if (routines.Contains(routine) && routine.frame < Time.frameCount && Time.time >= routine.wake - 1e-4f)
 				{
 					Step(routine);
 				}

@@ -32,10 +32,12 @@ namespace UnityEngine
 			return (T)map[original];
 		}
 
-		public static T FindObjectOfType<T>() where T : Object
+		public static T[] FindObjectsOfType<T>() where T : Object
 		{
-			return Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+			return Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
 		}
+
+		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 	}
 
 	public class GameObject : Object
