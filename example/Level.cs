@@ -141,34 +141,30 @@ public class Level
 
 	/// <summary>
 	/// Runs frames of 0.1 s for that long. With click, the player clicks a table once each time its
-	/// order panel shows something new. What changes goes to print.
+	/// order panel shows something new. Each line that changed goes to print.
 	/// </summary>
 	public void Play(float seconds, bool click = true, Action<string> print = null)
 	{
 		for (float end = Time.time + seconds; Time.time < end;)
 		{
 			Host.Frame(0.1f);
-			var now = new Dictionary<string, string> { ["money"] = $"money {Controller.Money}, bonuses {Controller.Bonus}" };
+			var lines = new List<string> { $"Money: {Controller.Money}, bonuses {Controller.Bonus}" };
 			foreach (ClientPlace table in Tables)
 			{
 				string order = Order(table);
-				int seated = table.GetComponentsInChildren<SitClient>().Length;
-				now[table.name] = $"{table.name}: {seated} seated" + (order == "" ? "" : ", waits for " + order);
-				if (click && order != "" && (!Shown.TryGetValue(table.name + " order", out string shown) || shown != order))
+				if (click && order != "" && Shown.GetValueOrDefault("order " + table.name) != order)
 				{
 					print?.Invoke($"{Time.time,6:0.0}  the player clicks {table.name}");
 					Host.Mouse(table.gameObject, "OnMouseDown");
 				}
-				Shown[table.name + " order"] = order;
+				Shown["order " + table.name] = order;
+				lines.Add($"{table.name}: {table.GetComponentsInChildren<SitClient>().Length} seated" + (order == "" ? "" : ", waits for " + order));
 			}
-			foreach (Worker worker in new[] { Waiter, Brother }.Where(w => w.transform.position == w.nextRoadPoint.transform.position))
+			lines.AddRange(new[] { Waiter, Brother }.Where(w => w.transform.position == w.nextRoadPoint.transform.position).Select(w => $"{w.name}: stands at {w.nextRoadPoint.name}"));
+			foreach (string line in lines.Where(l => Shown.GetValueOrDefault(l.Split(':')[0]) != l))
 			{
-				now[worker.name] = $"{worker.name} stands at {worker.nextRoadPoint.name}";
-			}
-			foreach (var pair in now.Where(p => !Shown.TryGetValue(p.Key, out string shown) || shown != p.Value))
-			{
-				print?.Invoke($"{Time.time,6:0.0}  {pair.Value}");
-				Shown[pair.Key] = pair.Value;
+				print?.Invoke($"{Time.time,6:0.0}  {line}");
+				Shown[line.Split(':')[0]] = line;
 			}
 		}
 	}

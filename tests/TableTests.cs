@@ -3,13 +3,14 @@ using System.Linq;
 using game;
 using UnityEngine;
 using Xunit;
+using static game.ClientPlace;
 
 public class TableTests : Scene
 {
-	static ClientPlace.State[] Visit(params ClientPlace.State[] states) => states;
+	static State[] Visit(params State[] states) => states;
 
-	ClientPlace.State[] LevelVisit() => Visit(new ClientPlace.NotEndLevelReset(), new ClientPlace.AddAndWaitClient(level.Controller.ClientAnimationSets),
-		new ClientPlace.Occupied(), new ClientPlace.ShowOrder(Orders(level.Coffee)), new ClientPlace.Eat(), new ClientPlace.HeroPayoff(false), new ClientPlace.Free());
+	State[] LevelVisit() => Visit(new NotEndLevelReset(), new AddAndWaitClient(level.Controller.ClientAnimationSets),
+		new Occupied(), new ShowOrder(Orders(level.Coffee)), new Eat(), new HeroPayoff(false), new Free());
 
 	[Fact]
 	public void ServedVisit()
@@ -43,7 +44,7 @@ public class TableTests : Scene
 	public void PhotoNeedsTheBrother()
 	{
 		Build(flow: false);
-		table.SetOrder(Visit(new ClientPlace.Reset(), new ClientPlace.ShowPhotoOrder(), new ClientPlace.Free()));
+		table.SetOrder(Visit(new Reset(), new ShowPhotoOrder(), new Free()));
 		level.Play(8);
 		Assert.True(Plays(level.Brother, "Photo"));
 		Assert.False(Plays(level.Waiter, "Photo"));
@@ -57,12 +58,12 @@ public class TableTests : Scene
 	public void PayoffWithoutWorkerPaysByPatience()
 	{
 		Build(flow: false);
-		table.SetOrder(Visit(new ClientPlace.Reset(20), new ClientPlace.Payoff(true), new ClientPlace.Reset(50), new ClientPlace.Payoff(true),
-			new ClientPlace.Reset(75), new ClientPlace.Payoff(true)));
+		table.SetOrder(Visit(new Reset(20), new Payoff(true), new Reset(50), new Payoff(true),
+			new Reset(75), new Payoff(true)));
 		Assert.Equal(30 + 40 + 50, Money);
 		Assert.Equal(1, level.Controller.Bonus);
 		Assert.True(Heart(2, "Golden").activeSelf);
-		table.SetOrder(Visit(new ClientPlace.Reset(75), new ClientPlace.Payoff(false)));
+		table.SetOrder(Visit(new Reset(75), new Payoff(false)));
 		Assert.Equal(170, Money);
 		Assert.Equal(1, level.Controller.Bonus);
 		Assert.False(Heart(2, "Golden").activeSelf);
@@ -72,9 +73,9 @@ public class TableTests : Scene
 	public void TutorialShowsTheNextHint()
 	{
 		Build(flow: false);
-		table.SetOrder(new[] { new ClientPlace.TutorialMoover() });
+		table.SetOrder(new[] { new TutorialMoover() });
 		level.Play(0.2f);
-		table.SetOrder(new[] { new ClientPlace.TutorialMoover() });
+		table.SetOrder(new[] { new TutorialMoover() });
 		Assert.Equal(new[] { false, true }, new[] { 0, 1 }.Select(i => level.Tutorial.transform.GetChild(i).gameObject.activeSelf));
 	}
 
@@ -133,7 +134,7 @@ public class TableTests : Scene
 		Build(2, flow: false);
 		foreach (ClientPlace place in level.Tables)
 		{
-			place.SetOrder(Visit(new ClientPlace.Reset(), new ClientPlace.ShowOrder(Orders(level.Coffee)), new ClientPlace.Free()));
+			place.SetOrder(Visit(new Reset(), new ShowOrder(Orders(level.Coffee)), new Free()));
 		}
 		level.Play(3);
 		Assert.Equal(new[] { "", "Coffee" }, level.Tables.Select(Level.Order));
@@ -148,7 +149,7 @@ public class TableTests : Scene
 	{
 		Build(flow: false);
 		level.Controller.StockCounts = new[] { 0, 5 };
-		table.SetOrder(Visit(new ClientPlace.Reset(), new ClientPlace.ShowOrder(Orders(level.Coffee, level.Cake)), new ClientPlace.Free()));
+		table.SetOrder(Visit(new Reset(), new ShowOrder(Orders(level.Coffee, level.Cake)), new Free()));
 		level.Play(4);
 		Assert.Equal("Coffee", Level.Order(table));
 		Assert.Equal(new[] { 0, 4 }, level.Controller.StockCounts);
@@ -157,7 +158,7 @@ public class TableTests : Scene
 		level.Play(4);
 		Assert.Equal(new[] { 0, 4 }, level.Controller.StockCounts);
 		Assert.Equal(0, Progress("full_order"));
-		table.SetOrder(Visit(new ClientPlace.Reset(), new ClientPlace.ShowOrder(Orders(level.Cake)), new ClientPlace.Free()));
+		table.SetOrder(Visit(new Reset(), new ShowOrder(Orders(level.Cake)), new Free()));
 		level.Play(4);
 		Assert.Equal(1, Progress("full_order"));
 	}

@@ -42,7 +42,6 @@ namespace UnityEngine
 
 		public static int StringToHash(string name) => name.GetHashCode();
 		public void SetFloat(int id, float value) => floats[id] = value;
-		public float GetFloat(int id) => floats.TryGetValue(id, out float value) ? value : 0f;
 		public void SetTrigger(int id) => triggers.Add(id);
 		public void Play(string stateName) => state = stateName;
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo(state);
