@@ -121,11 +121,10 @@ namespace UnityEngine
 		internal GameObject owner;
 		public GameObject gameObject => owner;
 		public Transform transform => owner.transform;
-		public override string name { get => owner.name; set => owner.name = value; }
+		public override string name => owner.name;
 		public T GetComponent<T>() => owner.GetComponent<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => owner.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => owner.GetComponentsInChildren<T>(includeInactive);
-		public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
 	}
 
 	public class Transform : Component
