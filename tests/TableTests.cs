@@ -140,6 +140,8 @@ public class TableTests : Scene
 		Assert.Equal(new[] { "", "Coffee" }, level.Tables.Select(Level.Order));
 		level.Play(3);
 		Assert.Equal(3, level.Controller.StockCounts[0]);
+		// Fast 10 and FullOrder 5 each, and 5 from the food stack: the second serving follows the first closely.
+		Assert.Equal(35, Money);
 		level.Play(5);
 		Assert.True(level.Waiter.transform.position == new Vector3(-3, 3));
 	}
