@@ -161,10 +161,10 @@ public class Level
 				lines.Add($"{table.name}: {table.GetComponentsInChildren<SitClient>().Length} seated" + (order == "" ? "" : ", waits for " + order));
 			}
 			lines.AddRange(new[] { Waiter, Brother }.Where(w => w.transform.position == w.nextRoadPoint.transform.position).Select(w => $"{w.name}: stands at {w.nextRoadPoint.name}"));
-			foreach (string line in lines.Where(l => Shown.GetValueOrDefault(l.Split(':')[0]) != l))
+			foreach (var line in lines.Select(l => (key: l.Split(':')[0], text: l)).Where(l => Shown.GetValueOrDefault(l.key) != l.text))
 			{
-				print?.Invoke($"{Time.time,6:0.0}  {line}");
-				Shown[line.Split(':')[0]] = line;
+				print?.Invoke($"{Time.time,6:0.0}  {line.text}");
+				Shown[line.key] = line.text;
 			}
 		}
 	}

@@ -12,7 +12,8 @@ namespace game
 		private static List<KeyValuePair<string, string>> Texts => texts ??= Resources.Load<TextAsset>("Texts").text
 			.Split('\n')
 			.Where(line => line.Contains('='))
-			.Select(line => new KeyValuePair<string, string>(line.Substring(0, line.IndexOf('=')).Trim(), line.Substring(line.IndexOf('=') + 1).Trim()))
+			.Select(line => line.Split('=', 2))
+			.Select(pair => new KeyValuePair<string, string>(pair[0].Trim(), pair[1].Trim()))
 			.ToList();
 
 		public static string GetTextByKey(string key)
