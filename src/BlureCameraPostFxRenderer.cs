@@ -49,4 +49,11 @@ public class BlureCameraPostFxRenderer : MonoBehaviour
         Graphics.Blit(tempTexture, srcTexture, VerticalMaterial);
 
     }
+
+    void OnDestroy()
+    {
+        tempTexture.Release();
+        Destroy(VerticalMaterial);
+        Destroy(HorisontalMaterial);
+    }
 }

@@ -73,7 +73,7 @@ public class CreditsPanel : MonoBehaviour
     {
         int i = str.IndexOf(' ');
 
-        if(i < 0)
+        if(i < 0 || i == str.Length - 1)
         {
             return false;
         }

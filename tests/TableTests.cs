@@ -52,6 +52,11 @@ public class TableTests : Scene
 		Assert.Equal(1, Progress("photo"));
 		Assert.Equal(new float[] { 40, 30, 30 }, table.GetComponentInChildren<ClientPlaceOrder>(true).HeartsTimeScales);
 		Assert.Equal(100f, table.AngryTime);
+		// Nobody takes the photo: no bonus when its time runs out.
+		table.SetOrder(Visit(new Reset(), new ShowPhotoOrder(), new Free()));
+		level.Play(25, click: false);
+		Assert.Equal(1, level.Controller.Bonus);
+		Assert.Equal(1, Progress("photo"));
 	}
 
 	[Fact]

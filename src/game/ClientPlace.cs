@@ -223,8 +223,12 @@ namespace game
 
 				yield return clientPlace.AwaiteCycle(new List<Sprite> { LevelController.Instance.PhotoSprite });
 				yield return new WaitForSeconds(3f);
-				LevelController.Instance.AddBonus("FromPhoto", clientPlace.transform.position + Vector3.up);
-				AwardController.Instance.AddProgress("photo", 1);
+				// Patience left means the photo was taken before its time ran out.
+				if (clientPlace.AngryTime > 0f)
+				{
+					LevelController.Instance.AddBonus("FromPhoto", clientPlace.transform.position + Vector3.up);
+					AwardController.Instance.AddProgress("photo", 1);
+				}
 
 				clientPlace.OrderPanel.ResetHeartsTimeScales();
 				clientPlace.OrderPanel.SetGoldenHeartsCount(0);

@@ -70,6 +70,9 @@ namespace UnityEngine
 			this.height = height;
 			this.depth = depth;
 		}
+
+		/// <summary>Frees what the texture holds: the stand-in holds no pixels.</summary>
+		public void Release() { }
 	}
 
 	public class Camera : Behaviour

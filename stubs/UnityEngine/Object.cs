@@ -32,6 +32,8 @@ namespace UnityEngine
 			return (T)map[original];
 		}
 
+		public static void Destroy(Object obj) => obj.destroyed = true;
+
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			return Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().ToArray();
