@@ -9,7 +9,7 @@ namespace game
 	/// </summary>
 	public class Client : People
 	{
-		public static void AddTarget(Point StartPosition, IClientPlace target, int clientCount, ClientAnimationSet getController)
+		public static void AddTarget(Point StartPosition, IClientPlace target, int clientCount, ClientAnimationSet animationSet)
 		{
 			// Idle clients are reused first; only the shortfall up to clientCount is instantiated,
 			// so the pool never shrinks.
@@ -22,7 +22,7 @@ namespace game
 			}
 			
 			// One controller per client, indexed in step with the clients list below.
-			List<RuntimeAnimatorController> animatorControllers = getController.GetRandomAnimationControllers(clientCount);
+			List<RuntimeAnimatorController> animatorControllers = animationSet.GetRandomAnimationControllers(clientCount);
 
 			for (int i= 0; i < clientCount; i++)
 			{
