@@ -139,10 +139,10 @@ namespace game
 
 		public class ShowOrder : State
 		{
-			private System.Collections.Generic.IEnumerator<Sprite[]> GetOrder;
+			private IEnumerator<Sprite[]> GetOrder;
 			private WorkerType HeroType;
 
-			public ShowOrder(System.Collections.Generic.IEnumerator<Sprite[]> _GetOrder, WorkerType _heroType = WorkerType.CLICK)
+			public ShowOrder(IEnumerator<Sprite[]> _GetOrder, WorkerType _heroType = WorkerType.CLICK)
 			{
 				this.GetOrder = _GetOrder;
 				HeroType = _heroType;
