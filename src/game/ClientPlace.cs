@@ -518,7 +518,7 @@ namespace game
 
 			// Items that no longer exist are dropped, then one unit of each item in stock is
 			// taken; the sum counts both kinds of removal.
-			int Sum = 0 + NeedRes.RemoveAll(r => 
+			int Sum = NeedRes.RemoveAll(r => 
 			{
 				if(!LevelController.Instance.IsExistResourse(r))
 				{
